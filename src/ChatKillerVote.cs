@@ -232,106 +232,6 @@ public class ChatKillerVote : MonoBehaviour
 
     public void OnChatMessage(string pChatter, string pMessage)
     {
-        // This switch runs for every message, before the canVote and already-voted checks. The
-        // in-memory counters that size the bars can therefore grow while voting is stopped. They
-        // can also grow for repeat voters. The database counts are not affected by this.
-        switch(pMessage)
-        {
-            case "1":
-            trapper++;
-            break;
-            case "2":
-            wraith++;
-            break;
-            case "3":
-            hillbilly++;
-            break;
-            case "4":
-            nurse++;
-            break;
-            case "5":
-            shape++;
-            break;
-            case "6":
-            hag++;
-            break;
-            case "7":
-            doctor++;
-            break;
-            case "8":
-            huntress++;
-            break;
-            case "9":
-            cannibal++;
-            break;
-            case "10":
-            nightmare++;
-            break;
-            case "11":
-            pig++;
-            break;
-            case "12":
-            clown++;
-            break;
-            case "13":
-            spirit++;
-            break;
-            case "14":
-            legion++;
-            break;
-            case "15":
-            plague++;
-            break;
-            case "16":
-            ghostface++;
-            break;
-            case "17":
-            demongorgon++;
-            break;
-            case "18":
-            oni++;
-            break;
-            case "19":
-            deathslinger++;
-            break;
-            case "20":
-            executioner++;
-            break;
-            case "21":
-            blight++;
-            break;
-            case "22":
-            twins++;
-            break;
-            case "23":
-            trickster++;
-            break;
-            case "24":
-            nemesis++;
-            break;
-            case "25":
-            cenobite++;
-            break;
-            case "26":
-            artist++;
-            break;
-            case "27":
-            onryo++;
-            break;
-            case "28":
-            dredge++;
-            break;
-            case "29":
-            mastermind++;
-            break;
-            case "30":
-            knight++;
-            break;
-            case "31":
-            adriana++;
-            break;
-        }
-
         if(canVote == true)
         {
             int vote;
@@ -364,6 +264,103 @@ public class ChatKillerVote : MonoBehaviour
             {
                 UserCanVote(pChatter, vote);
                 Debug.Log(pChatter + " votou no ID: " + vote);
+                // Only an accepted vote raises the in-memory counter that sizes its bar.
+                switch(pMessage)
+                {
+                    case "1":
+                    trapper++;
+                    break;
+                    case "2":
+                    wraith++;
+                    break;
+                    case "3":
+                    hillbilly++;
+                    break;
+                    case "4":
+                    nurse++;
+                    break;
+                    case "5":
+                    shape++;
+                    break;
+                    case "6":
+                    hag++;
+                    break;
+                    case "7":
+                    doctor++;
+                    break;
+                    case "8":
+                    huntress++;
+                    break;
+                    case "9":
+                    cannibal++;
+                    break;
+                    case "10":
+                    nightmare++;
+                    break;
+                    case "11":
+                    pig++;
+                    break;
+                    case "12":
+                    clown++;
+                    break;
+                    case "13":
+                    spirit++;
+                    break;
+                    case "14":
+                    legion++;
+                    break;
+                    case "15":
+                    plague++;
+                    break;
+                    case "16":
+                    ghostface++;
+                    break;
+                    case "17":
+                    demongorgon++;
+                    break;
+                    case "18":
+                    oni++;
+                    break;
+                    case "19":
+                    deathslinger++;
+                    break;
+                    case "20":
+                    executioner++;
+                    break;
+                    case "21":
+                    blight++;
+                    break;
+                    case "22":
+                    twins++;
+                    break;
+                    case "23":
+                    trickster++;
+                    break;
+                    case "24":
+                    nemesis++;
+                    break;
+                    case "25":
+                    cenobite++;
+                    break;
+                    case "26":
+                    artist++;
+                    break;
+                    case "27":
+                    onryo++;
+                    break;
+                    case "28":
+                    dredge++;
+                    break;
+                    case "29":
+                    mastermind++;
+                    break;
+                    case "30":
+                    knight++;
+                    break;
+                    case "31":
+                    adriana++;
+                    break;
+                }
                 UpdatePercentBars();
             }
         }

@@ -89,7 +89,7 @@ public class TwitchConnect : MonoBehaviour
     /// <summary>
     /// Informa a url do Twitch em IRC
     /// </summary>
-    const string URL = "irc.chat.twitch.tv";
+    public string URL = "irc.chat.twitch.tv";
     /// <summary>
     /// Informa a porta TCP
     /// </summary>
@@ -154,6 +154,13 @@ public class TwitchConnect : MonoBehaviour
         {
             PingCounter += Time.deltaTime;
 
+            // Connected reflects the last socket operation, so a dropped link is usually noticed
+            // only after a write fails; reconnecting also saves the prefs again.
+            if (Twitch.Connected == false)
+            {
+                ConnectToTwitch();
+            }
+
             // Sends a keep-alive after more than 60 seconds of frame time; the counter only grows
             // while connected.
             if (PingCounter > 60)
@@ -161,13 +168,6 @@ public class TwitchConnect : MonoBehaviour
                 Writer.WriteLine("PING irc.chat.twitch.tv");
                 Writer.Flush();
                 PingCounter = 0;
-            }
-
-            // Connected reflects the last socket operation, so a dropped link is usually noticed
-            // only after a write fails; reconnecting also saves the prefs again.
-            if (Twitch.Connected == false)
-            {
-                ConnectToTwitch();
             }
 
             // Available counts unencrypted socket bytes; at most one line is read per frame, so a
