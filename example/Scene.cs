@@ -61,7 +61,7 @@ public class Scene : IDisposable
         Add<TMP_Text>("totalDeVotos").text = "Total: 0";
         var startButton = Add<Button>("startKillerVote");
         Child(startButton.gameObject, "Text").AddComponent<TMP_Text>().text = "START VOTING";
-        references["resetVote"] = references["resetVoteData"] = Add<Button>("Reset Vote Data");
+        references["resetVoteData"] = Add<Button>("resetVote");
         Add<Text>("connectionInfo").text = "Disconnected";
         Add<Image>("killerNameListBG").color = new Color32(36, 36, 36, 255);
         var loginPanel = Child(canvas, "loginPanel");

@@ -244,12 +244,12 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        const string File = "PlayerPrefs.json";
+        const string PrefsFile = "PlayerPrefs.json";
 
         static Dictionary<string, string> Load()
         {
-            return System.IO.File.Exists(File)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
+            return File.Exists(PrefsFile)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(PrefsFile))
                 : new Dictionary<string, string>();
         }
 
@@ -257,7 +257,7 @@ namespace UnityEngine
         {
             var prefs = Load();
             prefs[key] = value;
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
+            File.WriteAllText(PrefsFile, JsonSerializer.Serialize(prefs));
         }
 
         public static string GetString(string key)
