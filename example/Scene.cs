@@ -23,6 +23,23 @@ public class Scene : IDisposable
         "Onryō", "Dredge", "Mastermind", "Knight", "Skull Merchant"
     };
 
+    /// <summary>
+    /// The controls that show only after login, as TwitchConnect.DisableLoginPanel implies.
+    /// </summary>
+    static readonly string[] loggedInControls =
+    {
+        "startKillerVote", "resetVoteData", "multipleVoteTog", "twitchIcon", "discordIcon", "githubIcon", "cafeIcon"
+    };
+
+    /// <summary>
+    /// The control that each command clicks.
+    /// </summary>
+    static readonly Dictionary<string, string> commandControls = new Dictionary<string, string>
+    {
+        ["login"] = "loginPanel", ["vote"] = "startKillerVote", ["multi"] = "multipleVoteTog", ["reset"] = "resetVoteData",
+        ["twitch"] = "twitchIcon", ["discord"] = "discordIcon", ["github"] = "githubIcon", ["cafe"] = "cafeIcon"
+    };
+
     public readonly GameObject canvas = new GameObject("Canvas");
     public readonly TwitchConnect twitchConnect;
     public readonly ChatKillerVote chatKillerVote;
@@ -70,8 +87,7 @@ public class Scene : IDisposable
         {
             references[field] = Child(loginPanel, field).AddComponent<TMP_InputField>();
         }
-        // Before login only the login panel shows, as TwitchConnect.DisableLoginPanel implies.
-        foreach (var hidden in new[] { "startKillerVote", "resetVoteData", "multipleVoteTog", "twitchIcon", "discordIcon", "githubIcon", "cafeIcon" })
+        foreach (var hidden in loggedInControls)
         {
             Control(hidden).SetActive(false);
         }
@@ -133,12 +149,7 @@ public class Scene : IDisposable
     public bool Run(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "", "", "" }).ToArray();
-        var controls = new Dictionary<string, string>
-        {
-            ["login"] = "loginPanel", ["vote"] = "startKillerVote", ["multi"] = "multipleVoteTog", ["reset"] = "resetVoteData",
-            ["twitch"] = "twitchIcon", ["discord"] = "discordIcon", ["github"] = "githubIcon", ["cafe"] = "cafeIcon"
-        };
-        if (controls.TryGetValue(words[0], out var control) && !Control(control).activeSelf)
+        if (commandControls.TryGetValue(words[0], out var control) && !Control(control).activeSelf)
         {
             Console.WriteLine(control + " is hidden");
             return true;
@@ -182,7 +193,7 @@ public class Scene : IDisposable
     public string Show()
     {
         var screen = "";
-        foreach (var control in new[] { "loginPanel", "startKillerVote", "resetVoteData", "multipleVoteTog", "twitchIcon", "discordIcon", "githubIcon", "cafeIcon" })
+        foreach (var control in loggedInControls.Prepend("loginPanel"))
         {
             screen += control + ": " + (Control(control).activeSelf ? "shown" : "hidden") + "\n";
         }

@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
-using UnityEngine.UI;
 using TMPro;
 using Xunit;
 
