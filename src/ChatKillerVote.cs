@@ -235,10 +235,9 @@ public class ChatKillerVote : MonoBehaviour
         if(canVote == true)
         {
             int vote;
-            // Only whole numbers go on to the database. Other chat text never reaches the
-            // database. A number outside 1 to 31 still passes this check. Its UPDATE then matches
-            // no row, so no count changes.
-            if(!int.TryParse(pMessage, out vote))
+            // Only whole numbers from 1 to 31 go on to the database. Other chat text never reaches
+            // the database, and its chatter is not recorded as a voter.
+            if(!int.TryParse(pMessage, out vote) || vote < 1 || vote > 31)
             {
                 return;
             }
@@ -264,8 +263,9 @@ public class ChatKillerVote : MonoBehaviour
             {
                 UserCanVote(pChatter, vote);
                 Debug.Log(pChatter + " votou no ID: " + vote);
-                // Only an accepted vote raises the in-memory counter that sizes its bar.
-                switch(pMessage)
+                // Only an accepted vote raises the in-memory counter that sizes its bar, under the
+                // same id as its database row, so "07" counts as "7".
+                switch(vote.ToString())
                 {
                     case "1":
                     trapper++;

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net.Security;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -87,6 +88,10 @@ public class TwitchConnect : MonoBehaviour
     /// </summary>
     StreamWriter Writer;
     /// <summary>
+    /// Informa a leitura da próxima linha do chat, feita em segundo plano
+    /// </summary>
+    Task<string> NextLine;
+    /// <summary>
     /// Informa a url do Twitch em IRC
     /// </summary>
     public string URL = "irc.chat.twitch.tv";
@@ -115,6 +120,7 @@ public class TwitchConnect : MonoBehaviour
             sslStream.AuthenticateAsClient(URL);
             Reader = new StreamReader(sslStream);
             Writer = new StreamWriter(sslStream);
+            NextLine = Reader.ReadLineAsync();
 
             // The OAuth token is saved to PlayerPrefs in plain form along with the names, so Awake
             // can refill the fields on the next launch.
@@ -170,16 +176,24 @@ public class TwitchConnect : MonoBehaviour
                 PingCounter = 0;
             }
 
-            // Available counts unencrypted socket bytes; at most one line is read per frame, so a
-            // burst of messages is handled over several frames.
-            if (Twitch.Available > 0)
+            // The next line is read in the background, so lines that arrived together and wait in
+            // the reader are handled too; at most one line is taken per frame, so a burst of
+            // messages is handled over several frames. A closed stream gives no line.
+            if (NextLine.IsCompletedSuccessfully && NextLine.Result != null)
             {
                 Debug.Log("DBDVK está conectado: " + Twitch.Connected.ToString());
                 connectionInfo.GetComponent<Text>().text = "Connected!";
                 connectionInfo.GetComponent<Text>().color = new Color32(93, 154, 56, 255);
 
-                // ReadLine blocks the main thread until a full line arrives.
-                var Message = Reader.ReadLine();
+                var Message = NextLine.Result;
+                NextLine = Reader.ReadLineAsync();
+
+                // The server closes the connection unless its own keep-alive PING is answered.
+                if (Message.StartsWith("PING"))
+                {
+                    Writer.WriteLine("PONG" + Message.Substring(4));
+                    Writer.Flush();
+                }
 
                 if (Message.Contains("PRIVMSG"))
                 {

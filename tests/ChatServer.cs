@@ -6,7 +6,8 @@ using System.Linq;
 using System.Threading;
 
 /// <summary>
-/// Runs the stand-in chat server from stubs/TwitchChat for the tests and keeps the lines it prints.
+/// Runs the stand-in chat server from stubs/TwitchChat for the tests, pinging each client every 3
+/// seconds, and keeps the lines it prints.
 /// </summary>
 public sealed class ChatServer : IDisposable
 {
@@ -20,7 +21,7 @@ public sealed class ChatServer : IDisposable
 
     public void Start()
     {
-        process = Process.Start(new ProcessStartInfo("dotnet", "TwitchChat.dll")
+        process = Process.Start(new ProcessStartInfo("dotnet", "TwitchChat.dll 3")
         {
             WorkingDirectory = AppContext.BaseDirectory,
             RedirectStandardOutput = true

@@ -104,6 +104,7 @@ public class JobTests : IClassFixture<ChatServer>, IDisposable
     public void PingsEveryMinuteAndReconnectsWhenDropped()
     {
         LogIn();
+        RunUntil(() => server.Printed("bot: PONG :tmi.twitch.tv"));
         PlayerLoop.RunFrame(61);
         RunUntil(() => server.Printed("bot: PING irc.chat.twitch.tv"));
 
@@ -119,12 +120,16 @@ public class JobTests : IClassFixture<ChatServer>, IDisposable
     public void AChattersVoteThroughTheServerIsCounted()
     {
         LogIn();
+        scene.Run("multi on");
         scene.Run("vote");
         using var tcp = new TcpClient("localhost", 6697);
         using var chatter = new SslStream(tcp.GetStream());
         chatter.AuthenticateAsClient("localhost");
-        chatter.Write(System.Text.Encoding.UTF8.GetBytes("NICK viewer\r\nJOIN #chan\r\nPRIVMSG #chan :5\r\n"));
+        chatter.Write(System.Text.Encoding.UTF8.GetBytes("NICK viewer\r\nJOIN #chan\r\nPRIVMSG #chan :5\r\nPRIVMSG #chan :7\r\n"));
         RunUntil(() => Votes(5) == 1);
+        // The second vote came in the same write, so it waits in the reader and not on the socket.
+        PlayerLoop.RunFrame(0.02f);
+        Assert.Equal(1, Votes(7));
     }
 
     [Fact]
@@ -177,6 +182,9 @@ public class JobTests : IClassFixture<ChatServer>, IDisposable
         Assert.Equal("66 %", Label(5));
         Assert.Equal(2f / 3, vote.percentBar5.rectTransform.localScale.x, 4);
         Assert.Equal("33 %", Label(7));
+        Chat("eva", "40");
+        Chat("eva", "7");
+        Assert.Equal(2, Votes(7));
     }
 
     [Fact]
@@ -260,5 +268,7 @@ public class JobTests : IClassFixture<ChatServer>, IDisposable
         Chat("bia", "7");
         Chat("ana", "7");
         Assert.Equal("50 %", Label(7));
+        Chat("caio", "07");
+        Assert.Equal("66 %", Label(7));
     }
 }

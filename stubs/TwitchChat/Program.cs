@@ -1,8 +1,9 @@
 // A small stand-in for Twitch's chat server, which can't be reached here; not Twitch's server. It
 // listens on the loopback address, port 6697, over TLS with a self-signed certificate for localhost
 // that it makes at start and writes as PEM to the file that SSL_CERT_FILE names, so that processes
-// started with that variable trust it. It takes PASS (any), NICK, JOIN, PRIVMSG and PING, and
-// relays each PRIVMSG to the channel's other clients.
+// started with that variable trust it. It takes PASS (any), NICK, JOIN, PRIVMSG and PING, relays
+// each PRIVMSG to the channel's other clients, the lines of one read together, and sends each
+// logged-in client a PING every 300 seconds, or as many as the first argument gives.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,17 +25,35 @@ class ChatClient
     public string nick = "";
     public readonly HashSet<string> channels = new HashSet<string>();
     public SslStream stream;
+    readonly StringBuilder outbox = new StringBuilder();
 
     /// <summary>
-    /// Sends one line in one write; a client that has gone is left to its own reader to remove.
+    /// Queues one line for the next Flush.
     /// </summary>
     public void Send(string line)
     {
         lock (this)
         {
+            outbox.Append(line + "\r\n");
+        }
+    }
+
+    /// <summary>
+    /// Sends the queued lines in one write; a client that has gone is left to its own reader to
+    /// remove.
+    /// </summary>
+    public void Flush()
+    {
+        lock (this)
+        {
+            if (outbox.Length == 0)
+            {
+                return;
+            }
             try
             {
-                stream.Write(Encoding.UTF8.GetBytes(line + "\r\n"));
+                stream.Write(Encoding.UTF8.GetBytes(outbox.ToString()));
+                outbox.Clear();
             }
             catch (Exception exception) when (exception is IOException || exception is ObjectDisposedException)
             {
@@ -47,9 +66,14 @@ static class Program
 {
     static readonly List<ChatClient> clients = new List<ChatClient>();
     static X509Certificate2 certificate;
+    static int pingSeconds = 300;
 
-    static async Task Main()
+    static async Task Main(string[] args)
     {
+        if (args.Length > 0)
+        {
+            pingSeconds = int.Parse(args[0]);
+        }
         var certificateFile = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
         if (string.IsNullOrEmpty(certificateFile))
         {
@@ -82,11 +106,20 @@ static class Program
             {
                 clients.Add(client);
             }
-            var reader = new StreamReader(client.stream);
-            string line;
-            while ((line = await reader.ReadLineAsync()) != null)
+            var decoder = Encoding.UTF8.GetDecoder();
+            var bytes = new byte[4096];
+            var chars = new char[4096];
+            var pending = "";
+            int count;
+            while ((count = await client.stream.ReadAsync(bytes)) > 0)
             {
-                Take(client, line);
+                var lines = (pending + new string(chars, 0, decoder.GetChars(bytes, 0, count, chars, 0))).Split('\n');
+                pending = lines[^1];
+                foreach (var line in lines[..^1])
+                {
+                    Take(client, line.TrimEnd('\r'));
+                }
+                FlushAll();
             }
         }
         catch (Exception exception) when (exception is IOException || exception is AuthenticationException)
@@ -97,6 +130,37 @@ static class Program
             clients.Remove(client);
         }
         tcp.Close();
+    }
+
+    /// <summary>
+    /// Sends every client's queued lines.
+    /// </summary>
+    static void FlushAll()
+    {
+        lock (clients)
+        {
+            clients.ForEach(other => other.Flush());
+        }
+    }
+
+    /// <summary>
+    /// Sends the client a PING every pingSeconds from its login while it stays connected.
+    /// </summary>
+    static async Task KeepAlive(ChatClient client)
+    {
+        while (true)
+        {
+            await Task.Delay(pingSeconds * 1000);
+            lock (clients)
+            {
+                if (!clients.Contains(client))
+                {
+                    return;
+                }
+            }
+            client.Send("PING :tmi.twitch.tv");
+            client.Flush();
+        }
     }
 
     /// <summary>
@@ -115,6 +179,7 @@ static class Program
             case "NICK":
                 client.nick = argument.ToLower();
                 client.Send(":tmi.twitch.tv 001 " + client.nick + " :Welcome, GLHF!");
+                _ = KeepAlive(client);
                 break;
             case "JOIN":
                 client.channels.Add(argument.ToLower());
