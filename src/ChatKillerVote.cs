@@ -509,159 +509,159 @@ public class ChatKillerVote : MonoBehaviour
 
         // Only x is changed. The y and z scale of each bar are kept from its current transform.
         Vector3 scale = percentBar1.rectTransform.localScale;
-        scale.x = ((float)trapper / (float)totalSum);
+        scale.x = (float)trapper / totalSum;
         percentBar1.rectTransform.localScale = scale;
         // Bar n pairs with the object found as "Value (n)" and with the counter for message "n".
         // These three must stay in the same order.
         Value1.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar2.rectTransform.localScale;
-        scale.x = ((float)wraith / (float)totalSum);
+        scale.x = (float)wraith / totalSum;
         percentBar2.rectTransform.localScale = scale;
         Value2.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar3.rectTransform.localScale;
-        scale.x = ((float)hillbilly / (float)totalSum);
+        scale.x = (float)hillbilly / totalSum;
         percentBar3.rectTransform.localScale = scale;
         Value3.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar4.rectTransform.localScale;
-        scale.x = ((float)nurse / (float)totalSum);
+        scale.x = (float)nurse / totalSum;
         percentBar4.rectTransform.localScale = scale;
         Value4.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar5.rectTransform.localScale;
-        scale.x = ((float)shape / (float)totalSum);
+        scale.x = (float)shape / totalSum;
         percentBar5.rectTransform.localScale = scale;
         Value5.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar6.rectTransform.localScale;
-        scale.x = ((float)hag / (float)totalSum);
+        scale.x = (float)hag / totalSum;
         percentBar6.rectTransform.localScale = scale;
         Value6.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar7.rectTransform.localScale;
-        scale.x = ((float)doctor / (float)totalSum);
+        scale.x = (float)doctor / totalSum;
         percentBar7.rectTransform.localScale = scale;
         Value7.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar8.rectTransform.localScale;
-        scale.x = ((float)huntress / (float)totalSum);
+        scale.x = (float)huntress / totalSum;
         percentBar8.rectTransform.localScale = scale;
         Value8.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar9.rectTransform.localScale;
-        scale.x = ((float)cannibal / (float)totalSum);
+        scale.x = (float)cannibal / totalSum;
         percentBar9.rectTransform.localScale = scale;
         Value9.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar10.rectTransform.localScale;
-        scale.x = ((float)nightmare / (float)totalSum);
+        scale.x = (float)nightmare / totalSum;
         percentBar10.rectTransform.localScale = scale;
         Value10.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar11.rectTransform.localScale;
-        scale.x = ((float)pig / (float)totalSum);
+        scale.x = (float)pig / totalSum;
         percentBar11.rectTransform.localScale = scale;
         Value11.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar12.rectTransform.localScale;
-        scale.x = ((float)clown / (float)totalSum);
+        scale.x = (float)clown / totalSum;
         percentBar12.rectTransform.localScale = scale;
         Value12.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar13.rectTransform.localScale;
-        scale.x = ((float)spirit / (float)totalSum);
+        scale.x = (float)spirit / totalSum;
         percentBar13.rectTransform.localScale = scale;
         Value13.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar14.rectTransform.localScale;
-        scale.x = ((float)legion / (float)totalSum);
+        scale.x = (float)legion / totalSum;
         percentBar14.rectTransform.localScale = scale;
         Value14.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar15.rectTransform.localScale;
-        scale.x = ((float)plague / (float)totalSum);
+        scale.x = (float)plague / totalSum;
         percentBar15.rectTransform.localScale = scale;
         Value15.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar16.rectTransform.localScale;
-        scale.x = ((float)ghostface / (float)totalSum);
+        scale.x = (float)ghostface / totalSum;
         percentBar16.rectTransform.localScale = scale;
         Value16.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar17.rectTransform.localScale;
-        scale.x = ((float)demongorgon / (float)totalSum);
+        scale.x = (float)demongorgon / totalSum;
         percentBar17.rectTransform.localScale = scale;
         Value17.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar18.rectTransform.localScale;
-        scale.x = ((float)oni / (float)totalSum);
+        scale.x = (float)oni / totalSum;
         percentBar18.rectTransform.localScale = scale;
         Value18.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar19.rectTransform.localScale;
-        scale.x = ((float)deathslinger / (float)totalSum);
+        scale.x = (float)deathslinger / totalSum;
         percentBar19.rectTransform.localScale = scale;
         Value19.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar20.rectTransform.localScale;
-        scale.x = ((float)executioner / (float)totalSum);
+        scale.x = (float)executioner / totalSum;
         percentBar20.rectTransform.localScale = scale;
         Value20.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar21.rectTransform.localScale;
-        scale.x = ((float)blight / (float)totalSum);
+        scale.x = (float)blight / totalSum;
         percentBar21.rectTransform.localScale = scale;
         Value21.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar22.rectTransform.localScale;
-        scale.x = ((float)twins / (float)totalSum);
+        scale.x = (float)twins / totalSum;
         percentBar22.rectTransform.localScale = scale;
         Value22.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar23.rectTransform.localScale;
-        scale.x = ((float)trickster / (float)totalSum);
+        scale.x = (float)trickster / totalSum;
         percentBar23.rectTransform.localScale = scale;
         Value23.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar24.rectTransform.localScale;
-        scale.x = ((float)nemesis / (float)totalSum);
+        scale.x = (float)nemesis / totalSum;
         percentBar24.rectTransform.localScale = scale;
         Value24.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar25.rectTransform.localScale;
-        scale.x = ((float)cenobite / (float)totalSum);
+        scale.x = (float)cenobite / totalSum;
         percentBar25.rectTransform.localScale = scale;
         Value25.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar26.rectTransform.localScale;
-        scale.x = ((float)artist / (float)totalSum);
+        scale.x = (float)artist / totalSum;
         percentBar26.rectTransform.localScale = scale;
         Value26.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar27.rectTransform.localScale;
-        scale.x = ((float)onryo / (float)totalSum);
+        scale.x = (float)onryo / totalSum;
         percentBar27.rectTransform.localScale = scale;
         Value27.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar28.rectTransform.localScale;
-        scale.x = ((float)dredge / (float)totalSum);
+        scale.x = (float)dredge / totalSum;
         percentBar28.rectTransform.localScale = scale;
         Value28.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar29.rectTransform.localScale;
-        scale.x = ((float)mastermind / (float)totalSum);
+        scale.x = (float)mastermind / totalSum;
         percentBar29.rectTransform.localScale = scale;
         Value29.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar30.rectTransform.localScale;
-        scale.x = ((float)knight / (float)totalSum);
+        scale.x = (float)knight / totalSum;
         percentBar30.rectTransform.localScale = scale;
         Value30.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
 
         scale = percentBar31.rectTransform.localScale;
-        scale.x = ((float)adriana / (float)totalSum);
+        scale.x = (float)adriana / totalSum;
         percentBar31.rectTransform.localScale = scale;
         Value31.GetComponent<TMP_Text>().text = Mathf.FloorToInt(scale.x * 100).ToString() + " %";
     }

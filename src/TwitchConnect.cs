@@ -198,7 +198,7 @@ public class TwitchConnect : MonoBehaviour
                 if (Message.Contains("PRIVMSG"))
                 {
                     var splitpoint = Message.IndexOf("!");
-                    var chatter = (Message.Substring(1, splitpoint - 1));
+                    var chatter = Message.Substring(1, splitpoint - 1);
 
                     // The message is everything after the first ':' past index 0, which gives "hi"
                     // in the example above.
