@@ -182,8 +182,8 @@ public class TwitchConnect : MonoBehaviour
             if (NextLine.IsCompletedSuccessfully && NextLine.Result != null)
             {
                 Debug.Log("DBDVK está conectado: " + Twitch.Connected.ToString());
-                connectionInfo.GetComponent<Text>().text = "Connected!";
-                connectionInfo.GetComponent<Text>().color = new Color32(93, 154, 56, 255);
+                connectionInfo.text = "Connected!";
+                connectionInfo.color = new Color32(93, 154, 56, 255);
 
                 var Message = NextLine.Result;
                 NextLine = Reader.ReadLineAsync();

@@ -16,7 +16,7 @@ public class UISettings : MonoBehaviour
     public void GreenKillerNameListBG()
     {
         // Same green as the "Connected!" label in TwitchConnect.
-        killerNameListBG.GetComponent<Image>().color = new Color32(93, 154, 56, 255);
+        killerNameListBG.color = new Color32(93, 154, 56, 255);
     }
     /// <summary>
     /// Muda a cor do Painel para a padrão
@@ -24,6 +24,6 @@ public class UISettings : MonoBehaviour
     public void DefaultKillerNameListBG()
     {
         // Dark grey, the panel's default color.
-        killerNameListBG.GetComponent<Image>().color = new Color32(36, 36, 36, 255);
+        killerNameListBG.color = new Color32(36, 36, 36, 255);
     }
 }

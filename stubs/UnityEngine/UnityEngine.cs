@@ -116,11 +116,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public T GetComponent<T>() where T : class
-        {
-            return gameObject.GetComponent<T>();
-        }
-
         public T GetComponentInChildren<T>() where T : class
         {
             return gameObject.GetComponentInChildren<T>();
