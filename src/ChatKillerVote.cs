@@ -366,12 +366,11 @@ public class ChatKillerVote : MonoBehaviour
         }
     }
     /// <summary>
-    /// Adds one vote to option id number and records the voter when only single votes are allowed.
+    /// Adds one vote to option id and records the voter when only single votes are allowed.
     /// It then reloads the three leaders from the database.
     /// </summary>
-    void UserCanVote(string pChatter, int number)
+    void UserCanVote(string pChatter, int id)
     {       
-        int id = number;
         //Busca na bd qnt votos o id escolhido tem e adiciona mais uns
         string sqlQuery = "SELECT id, killer, votes FROM killers_votes WHERE id = "+ id +";";
         command.CommandText = sqlQuery;
